@@ -100,6 +100,16 @@ namespace DDFDTFrameWork
 
 		#endregion
 
+		/// <summary>
+		/// The frame creates the DTM; its date is the build date of this assembly.
+		/// </summary>
+		public DDFDTFrameWorkMain()
+		{
+			DTM_DATE = System.IO.File.GetLastWriteTime(Assembly.GetExecutingAssembly().Location);
+			_htOpenFunctions = new Hashtable();
+			Initialize();
+		}
+
 		//----------HELPER-METHODES-----------------------------------------------------------------
 
 		[DllImport("kernel32.dll")]
@@ -482,6 +492,14 @@ namespace DDFDTFrameWork
                         bResult = true;
                     }
                     break;
+
+                case 7005:
+                    {
+                        CallExportContainer uParam = new CallExportContainer(this, functionCall, invokeId);
+                        System.Threading.ThreadPool.QueueUserWorkItem(execPerformOnlineExport, uParam);
+                        bResult = true;
+                    }
+                    break;
                 
                 default:
                     {
@@ -608,6 +626,11 @@ namespace DDFDTFrameWork
 		}
 
 		//===================================================================================================
+
+		protected override clsAsyncJob CreateOnlineDocumentationJob()
+		{
+			return new JobOnlineDocumentation(_delJobExecuter, this);
+		}
 
 		private bool ExecuteJob( clsAsyncJob uAsyncJob, bool bSynchronous)
 		{
