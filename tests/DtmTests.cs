@@ -22,7 +22,6 @@ public class DtmTests
 	{
 		DDFDTFrameWorkMain uDTM = new DDFDTFrameWorkMain();
 		uDTM.Events.Writer = _output;
-		uDTM.DtmDataPath = NewFolder();
 		uDTM.DeviceDriver.SubDeviceType = "0x0001";
 		Assert.False(uDTM.InitNew(new DeviceTypeInfo("DALDALORStandardCode", "Landezo+Dradalio", "0x1151", "0x0007", "FF", DTMACCESS.DDDTM, "2.1", new DateTime(2020, 5, 1))));
 		return uDTM;
