@@ -285,9 +285,9 @@ namespace DDFDTFrameWork
 			
 			if(uDTMSubSubKey != null)
 			{
-					// If the key exists but lacks the value, GetValue returns null and ToString
-					// throws; nothing here catches it. A zero leaves the export mode unchanged.
-					int iValue = Convert.ToInt32(uDTMSubSubKey.GetValue(_cstrRegKeyValue).ToString());
+					// A missing value counts as zero; a zero leaves the export mode unchanged.
+					int iValue = Convert.ToInt32(uDTMSubSubKey.GetValue(_cstrRegKeyValue, 0).ToString());
+					uDTMSubSubKey.Close();
 					bFound = true;
 
 					if(iValue != 0)
@@ -305,7 +305,8 @@ namespace DDFDTFrameWork
 			
 				if(uDTMSubSubKey != null)
 				{
-						int iValue = Convert.ToInt32(uDTMSubSubKey.GetValue(_cstrRegKeyValue).ToString());
+						int iValue = Convert.ToInt32(uDTMSubSubKey.GetValue(_cstrRegKeyValue, 0).ToString());
+						uDTMSubSubKey.Close();
 						bFound = true;
 
 						if(iValue != 0)

@@ -116,6 +116,12 @@ public class DtmTests
 		uDTM.Config();
 		Assert.Equal(EXPORT.EXPORT_DEFAULT, uDTM.Configuration.ExportMode);
 		Assert.Empty(uDTM.DeviceDriver.DataSet);
+
+		// a device-type key without the value counts as 0
+		Registry.LocalMachine.CreateSubKey(ExportKey + @"\0x0001").DeleteValue("ExportUploadVariables");
+		uDTM = CreateDtm();
+		uDTM.Config();
+		Assert.Equal(EXPORT.EXPORT_DEFAULT, uDTM.Configuration.ExportMode);
 		Registry.LocalMachine.DeleteSubKeyTree(ExportKey);
 	}
 
