@@ -364,9 +364,6 @@ namespace DDFDTFrameWork
 
         protected override void HandleIDtmInformation_GetInformation(ref InformationInfo DtmInfo)
         {
-
-            Hashtable htInformation = new Hashtable();
-           
             DtmInfo.Initialize( LocalDefinitions.DEVICE_NAME_DDFDTFrameWork, LocalDefinitions.VENDORNAME, DTMACCESS.DDDTM, AssemblyVersion.ToString(4), DTM_DATE);
 
             CodeWrights.BaseDefinitions.DeviceTypeInfo	uDeviceInfos = new CodeWrights.BaseDefinitions.DeviceTypeInfo(
