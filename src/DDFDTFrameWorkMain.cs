@@ -327,13 +327,13 @@ namespace DDFDTFrameWork
 							// .net: CultureInfo.Region.TwoLetterISORegionName 
 				strGeoID = "0X" + GetUserGeoID(GEO_ISO2).ToString("X2");
 						
-				Int32 eng_id = 1033; //English (not really used), fallback
+				Int32 lang_id = 1033; //English (not really used), fallback
 
                 // The non-short-circuit | still gives a correct boolean result here, because every
                 // operand is a plain comparison.
                 if ((strGeoID.ToUpper() == "0X7A") | (strGeoID.ToUpper() == "JPN") | (strGeoID.ToUpper() == "JP"))
 				{
-					eng_id = 1041; //Japanese (not really used), fallback
+					lang_id = 1041; //Japanese (not really used), fallback
 				}
 		
                 // A zero id or attribute id means the host-locale variable is absent, so the
@@ -345,7 +345,7 @@ namespace DDFDTFrameWork
 					attrid = DeviceDriver.GetTLOAttributeId(i_id, ATTRIBUTES.VALUE);
 					if(attrid != 0)
 					{
-						DeviceDriver.ValueMenuItemSetValue(attrid, MASK.ONOFFLINE_DD, eng_id, null);
+						DeviceDriver.ValueMenuItemSetValue(attrid, MASK.ONOFFLINE_DD, lang_id, null);
 					}
 				}
 			}
